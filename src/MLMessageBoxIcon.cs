@@ -1,0 +1,15 @@
+namespace VelreLia
+{
+    /// <summary>
+    /// The image shown by MLMessageBox. None shows no image.
+    /// </summary>
+    public enum MLMessageBoxIcon
+    {
+        None,
+        Error,
+        Information,
+        Question,
+        Warning,
+        Update
+    }
+}
