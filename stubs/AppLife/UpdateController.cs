@@ -14,7 +14,6 @@ namespace Kjs.AppLife.Update.Controller
 {
     public enum UpdateElevationType
     {
-        None,
         AppLifeUpdateService
     }
 
@@ -39,7 +38,6 @@ namespace Kjs.AppLife.Update.Controller
 
     public class UpdateController
     {
-        private Version _version = new Version();
         private string _sDownloadedFile;
         private string _sValidatedFile;
 
@@ -55,12 +53,12 @@ namespace Kjs.AppLife.Update.Controller
         public UpdateInformation CurrentUpdate { get; private set; }
 
         /// <summary>
-        /// The version now running: the host program's when UseHostAssemblyVersion is set.
+        /// The version now running: the host program's when UseHostAssemblyVersion is set, else
+        /// none, so that every listed update is newer.
         /// </summary>
         public Version Version
         {
-            get { return UseHostAssemblyVersion ? Assembly.GetEntryAssembly().GetName().Version : _version; }
-            set { _version = value; }
+            get { return UseHostAssemblyVersion ? Assembly.GetEntryAssembly().GetName().Version : new Version(); }
         }
 
         /// <summary>
