@@ -8,10 +8,6 @@ namespace VelreLia {
     internal class MLMessageBoxIcons {
         
         private static global::System.Resources.ResourceManager resourceMan;
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
-        internal MLMessageBoxIcons() {
-        }
         
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
@@ -23,42 +19,33 @@ namespace VelreLia {
             }
         }
         
-        internal static global::System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
-            }
-        }
-        
         internal static global::System.Drawing.Bitmap error {
             get {
-                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("error", resourceCulture)));
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("error")));
             }
         }
         
         internal static global::System.Drawing.Bitmap info {
             get {
-                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("info", resourceCulture)));
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("info")));
             }
         }
         
         internal static global::System.Drawing.Bitmap question {
             get {
-                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("question", resourceCulture)));
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("question")));
             }
         }
         
         internal static global::System.Drawing.Bitmap update {
             get {
-                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("update", resourceCulture)));
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("update")));
             }
         }
         
         internal static global::System.Drawing.Bitmap warning {
             get {
-                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("warning", resourceCulture)));
+                return ((global::System.Drawing.Bitmap)(ResourceManager.GetObject("warning")));
             }
         }
     }

@@ -72,10 +72,6 @@ namespace Kjs.AppLife.Update.Controller
             {
                 if (sLine.Trim().Length == 0) continue;
                 string[] fields = sLine.Split(new[] { '|' }, 4);
-                if (fields.Length != 4)
-                {
-                    throw new InvalidDataException(string.Format("Malformed line in update list {0}: {1}", sList, sLine));
-                }
                 var update = new UpdateInformation(new Version(fields[0].Trim()), fields[1].Trim(), fields[2].Trim(), fields[3].Trim());
                 if (update.Version > Version && (CurrentUpdate == null || update.Version > CurrentUpdate.Version))
                 {
