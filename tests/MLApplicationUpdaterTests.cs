@@ -126,12 +126,14 @@ namespace VelreLia.Tests
         [Fact]
         public void UnreadableLocationFailsAndLogsTheException()
         {
-            string sMissing = Path.Combine(Path.GetTempPath(), "VelreLia.Tests", Guid.NewGuid().ToString());
+            // A braced folder name puts braces into the exception's message.
+            string sMissing = Path.Combine(Path.GetTempPath(), "VelreLia.Tests", Guid.NewGuid().ToString("B"));
 
             MLUpdateResult result = Updater(sMissing, MLUpdateOptions.Optional).CheckForUpdate();
 
             Assert.Equal(MLUpdateResult.UpdateApplicationFailed, result);
             Assert.Contains("UPDATES: EXCEPTION - ", _log.ToString());
+            Assert.Contains(Path.GetFileName(sMissing), _log.ToString());
             Assert.Equal(1, _nCompleted);
         }
 

@@ -196,10 +196,10 @@ namespace VelreLia.General
 			{
                 // Every exception ends the check as UpdateApplicationFailed, and only the messages
                 // are logged.
-                MLTrace.Log(string.Format("UPDATES: EXCEPTION - {0}", ex.Message));
+                MLTrace.Log("UPDATES: EXCEPTION - {0}", ex.Message);
                 if (ex.InnerException != null)
                 {
-                    MLTrace.Log(string.Format("UPDATES:    INNER EXCEPTION - {0}", ex.InnerException.Message));
+                    MLTrace.Log("UPDATES:    INNER EXCEPTION - {0}", ex.InnerException.Message);
                 }
                 return MLUpdateResult.UpdateApplicationFailed;
             }
