@@ -13,9 +13,11 @@ namespace VelreLia
 		
         public static DialogResult Show(string sMessage, string sCaption, MessageBoxButtons buttons, MLMessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
-            MLMessageBox form = new MLMessageBox(sMessage, sCaption, buttons, icon, defaultButton);
-            // Closing the window without a button returns DialogResult.Cancel.
-            return form.ShowDialog();
+            using (MLMessageBox form = new MLMessageBox(sMessage, sCaption, buttons, icon, defaultButton))
+            {
+                // Closing the window without a button returns DialogResult.Cancel.
+                return form.ShowDialog();
+            }
         }
 
         private readonly string _sCaption;
