@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Kjs.AppLife.Update.Controller;
 using System.Diagnostics;
-using VelreLia.General;
 
 namespace VelreLia.General
 {
@@ -20,7 +19,7 @@ namespace VelreLia.General
         private readonly Guid _ApplicationId;
         private readonly string _sUpdateLocation;
         private readonly string _sPublicKeyToken;
-        private Kjs.AppLife.Update.Controller.UpdateElevationType _ElevationType;
+        private UpdateElevationType _ElevationType;
         private MLUpdateOptions _options;
         private string _sUpdateMessage;
 		private BackgroundWorker _bw;
