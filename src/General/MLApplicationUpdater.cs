@@ -121,7 +121,7 @@ namespace VelreLia.General
                     // declined.
                     RaiseFoundUpdate();
 
-                    MLTrace.Log(string.Format("UPDATES: Found update from {0} to {1}", controller.Version, controller.CurrentUpdate.Version));
+                    MLTrace.Log("UPDATES: Found update from {0} to {1}", controller.Version, controller.CurrentUpdate.Version);
 
                     string sMessage = _sUpdateMessage;
 
