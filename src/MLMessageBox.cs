@@ -21,13 +21,13 @@ namespace VelreLia
         }
 
         private readonly string _sCaption;
-        private readonly string _sRtfMessage;
+        private readonly string _sMessage;
 
         private MLMessageBox(string sMessage, string sCaption, MessageBoxButtons buttons, MLMessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
             this.InitializeComponent();
 
-            _sRtfMessage = sMessage;
+            _sMessage = sMessage;
             _sCaption = sCaption;
 
             #region Set fields using parameters
@@ -123,13 +123,13 @@ namespace VelreLia
 
             // Text starting with the RTF header is loaded as rich text, and anything else is shown
             // as plain text.
-            if (_sRtfMessage.StartsWith("{\\rtf"))
+            if (_sMessage.StartsWith("{\\rtf"))
             {
-                rtbMessage.Rtf = _sRtfMessage;
+                rtbMessage.Rtf = _sMessage;
             }
             else
             {
-                rtbMessage.Text = _sRtfMessage;
+                rtbMessage.Text = _sMessage;
             }
         }
 
