@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using VelreLia;
 using VelreLia.General;
 
 namespace VelreLia.Example
